@@ -1,0 +1,16 @@
+// Stand-in de la interfaz COM IAppServer de MIDAS (DataSnap), que en Windows llega en el
+// ensamblado de interop de la biblioteca de tipos MIDAS (NuGet no sirve ninguno).
+// Solo los siete miembros AS_* que SettlementClient implementa, con sus firmas.
+namespace Midas
+{
+    public interface IAppServer
+    {
+        object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData);
+        object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData);
+        object AS_DataRequest(string ProviderName, object Data);
+        object AS_GetProviderNames();
+        object AS_GetParams(string ProviderName, ref object OwnerData);
+        object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData);
+        void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData);
+    }
+}
