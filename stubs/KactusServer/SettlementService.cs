@@ -30,11 +30,12 @@ namespace KactusServer
         #region "MIDAS"
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            if (!proveedores.ContainsKey(ProviderName))
+            List<byte[]> paquetes;
+            if (!proveedores.TryGetValue(ProviderName, out paquetes))
             {
-                proveedores[ProviderName] = new List<byte[]>();
+                paquetes = proveedores[ProviderName] = new List<byte[]>();
             }
-            proveedores[ProviderName].Add((byte[])Delta);
+            paquetes.Add((byte[])Delta);
             ErrorCount = 0;
             return null;
         }
@@ -46,8 +47,8 @@ namespace KactusServer
             {
                 throw new FaultException("CommandText nulo");
             }
-            IEnumerable<byte[]> leidos = Count == -1 ? paquetes : paquetes.Take(Count);
-            RecsOut = leidos.Count();
+            List<byte[]> leidos = (Count == -1 ? paquetes : paquetes.Take(Count)).ToList();
+            RecsOut = leidos.Count;
             return leidos.SelectMany(p => p).ToArray();
         }
 
