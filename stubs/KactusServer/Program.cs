@@ -12,7 +12,7 @@ namespace KactusServer
         public static ServiceHost Abrir(int puerto)
         {
             ServiceHost host = new ServiceHost(typeof(SettlementService));
-            host.AddServiceEndpoint(typeof(ISettlementService), new NetTcpBinding(SecurityMode.None),
+            host.AddServiceEndpoint(typeof(ISettlementService), new NetTcpBinding(SecurityMode.Transport),
                 "net.tcp://localhost:" + puerto + "/" + typeof(ISettlementService).Name);
             host.Open();
             return host;
