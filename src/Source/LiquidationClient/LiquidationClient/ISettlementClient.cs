@@ -7,7 +7,7 @@ namespace LiquidationClient
     [Guid("F2D6A59C-B6BF-49E1-9A89-CCBFD4A82429")]
     public interface ISettlementClient
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
 
         /// <summary>
         /// Logeo requerido para loggin a la DB

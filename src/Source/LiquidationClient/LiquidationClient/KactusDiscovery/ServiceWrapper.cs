@@ -4,14 +4,13 @@ namespace KactusDiscovery
 {
     /// <summary>
     /// Crea el canal WCF hacia el servidor de liquidacion Kactus
-    /// valueA: nombre del servidor, valueB: puerto TCP
     /// </summary>
     public class ServiceWrapper<T>
     {
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.Transport);
-            EndpointAddress address = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name));
+            EndpointAddress address = new EndpointAddress(string.Format("net.tcp://{0}:{1}/{2}", pStServidor, pStPuerto, typeof(T).Name));
             Channel = new ChannelFactory<T>(binding, address).CreateChannel();
         }
 
