@@ -446,8 +446,7 @@ namespace LiquidationClient
             try
             {
                 object[] v_arreglo = (object[])pDataIN;
-                int nRes = com.GenerarRMT(v_arreglo);
-                return nRes;
+                return com.GenerarRMT(v_arreglo);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -498,14 +497,6 @@ namespace LiquidationClient
             object[] p_data_out;
             int nRes;
 
-            object[] v_arreglo2;
-            object[] p_data_out2;
-            int nRes2;
-
-            object[] v_arreglo3;
-            object[] p_data_out3;
-            int nRes3;
-
             try
             {
                 v_arreglo = (object[])pDataIN;
@@ -521,19 +512,19 @@ namespace LiquidationClient
             catch (System.ServiceModel.CommunicationException ex)
             {
                 InicializaServer();
-                v_arreglo2 = (object[])pDataIN;
-                nRes2 = com.EjecutarSQL(v_arreglo2, out p_data_out2, out pStError);
-                pDataOUT = p_data_out2;
-                return nRes2;
+                v_arreglo = (object[])pDataIN;
+                nRes = com.EjecutarSQL(v_arreglo, out p_data_out, out pStError);
+                pDataOUT = p_data_out;
+                return nRes;
             }
             catch (System.TimeoutException ex)
             {
 
                 InicializaServer();
-                v_arreglo3 = (object[])pDataIN;
-                nRes3 = com.EjecutarSQL(v_arreglo3, out p_data_out3, out pStError);
-                pDataOUT = p_data_out3;
-                return nRes3;
+                v_arreglo = (object[])pDataIN;
+                nRes = com.EjecutarSQL(v_arreglo, out p_data_out, out pStError);
+                pDataOUT = p_data_out;
+                return nRes;
             }
             catch (System.Exception ex)
             {
@@ -580,14 +571,6 @@ namespace LiquidationClient
             object[] v_arreglo;
             object[] p_data_out;
             int nRes;
-
-            object[] v_arreglo2;
-            object[] p_data_out2;
-            int nRes2;
-
-            object[] v_arreglo3;
-            object[] p_data_out3;
-            int nRes3;
             try
             {
                 v_arreglo = (object[])pDataIn;
@@ -603,18 +586,18 @@ namespace LiquidationClient
             catch (System.ServiceModel.CommunicationException ex)
             {
                 InicializaServer();
-                v_arreglo2 = (object[])pDataIn;
-                nRes2 = com.Progreso(v_arreglo2, out p_data_out2, out pStError);
-                pDataOut = p_data_out2;
-                return nRes2;
+                v_arreglo = (object[])pDataIn;
+                nRes = com.Progreso(v_arreglo, out p_data_out, out pStError);
+                pDataOut = p_data_out;
+                return nRes;
             }
             catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                v_arreglo3 = (object[])pDataIn;
-                nRes3 = com.Progreso(v_arreglo3, out p_data_out3, out pStError);
-                pDataOut = p_data_out3;
-                return nRes3;
+                v_arreglo = (object[])pDataIn;
+                nRes = com.Progreso(v_arreglo, out p_data_out, out pStError);
+                pDataOut = p_data_out;
+                return nRes;
             }
             catch (System.Exception ex)
             {
